@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SimpleUISwitcher : SerializedSingleton<SimpleUISwitcher>
+{
+
+    public Dictionary<string, GameObject> MenuScreens;
+    public string CurrentActiveScreen;
+
+    /// <summary>
+    /// Unknown names are ignored and leave the current screen and CurrentActiveScreen unchanged.
+    /// </summary>
+    public void ActivateScreen(string Screen)
+    {
+        if (!MenuScreens.ContainsKey(Screen))
+        {
+            return;
+        }
+        CurrentActiveScreen = Screen;
+
+        // Exactly one screen stays active; every other registered screen is hidden.
+        foreach (KeyValuePair<string, GameObject> bruh in MenuScreens)
+        {
+            if (bruh.Key == Screen)
+            {
+                bruh.Value.SetActive(true);
+                continue;
+            }
+
+            bruh.Value.SetActive(false);
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        // Throws if CurrentActiveScreen is not a key, e.g. when no screen was ever activated.
+        MenuScreens[CurrentActiveScreen].SetActive(false);
+    }
+
+}
