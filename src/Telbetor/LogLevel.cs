@@ -1,0 +1,10 @@
+namespace Telbetor
+{
+    public enum LogLevel
+    {
+        VERBOSE,
+        DEBUG,
+        WARNING,
+        ERROR
+    }
+}
