@@ -88,11 +88,13 @@ namespace Telbetor
         public static void FetchSquare()
         {
             Initialize();
+            TelbetorPromotion.FetchSquare(() => { onSquareReady.Invoke(); });
         }
 
         public static void ShowSquare(Vector2 screenSpaceCoordinates)
         {
             Initialize();
+            TelbetorPromotion.ShowSquare(screenSpaceCoordinates);
         }
 
         public static void ShowSquare(Vector3 worldSpaceCoordinates, Camera camera)

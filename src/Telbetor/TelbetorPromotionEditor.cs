@@ -86,7 +86,9 @@ namespace Telbetor
 
         public void ShowTelbetorPromo(System.Action closedCallback, System.Action<int> promotionResult)
         {
-            Debug.Log("Lol");
+            RequestTelbetorPromo((i) => {
+                if (promotionResult != null) promotionResult(i);
+            }, closedCallback);
         }
     }
 }
