@@ -18,7 +18,7 @@ public class GameScene
     /// </summary>
     public readonly Dictionary<string, List<GameObject>> Buttons = new Dictionary<string, List<GameObject>>();
     public readonly Dictionary<string, Action> OnClick = new Dictionary<string, Action>();
-    public GameObject Root;
+    readonly GameObject root;
     public GameObject HelpScreen;
     public GameObject FastForwardButton;
 
@@ -26,8 +26,8 @@ public class GameScene
 
     GameScene()
     {
-        Root = new GameObject("Scene");
-        Root.SetActive(false);
+        root = new GameObject("Scene");
+        root.SetActive(false);
         GameObject prefabRoot = new GameObject("Prefabs");
         prefabRoot.SetActive(false);
         prefabs = prefabRoot.transform;
@@ -37,7 +37,7 @@ public class GameScene
     {
         GameScene scene = new GameScene();
         scene.BuildAll();
-        scene.Root.SetActive(true);
+        scene.root.SetActive(true);
         return scene;
     }
 
@@ -116,8 +116,10 @@ public class GameScene
 
     void BuildAll()
     {
-        Transform root = Root.transform;
+        Transform root = this.root.transform;
         Add<Camera>("Main Camera", root);
+        // The balls first: BallsLogicHandler.Start turns the log off before the others start.
+        BuildBallsAndRows(root);
 
         // The field: walls just outside the screen's sides, the top, and a floor just below the
         // launch line y = -7.2, so a resting ball (radius 0.2) does not touch it. GameManager's
@@ -136,8 +138,6 @@ public class GameScene
         game.SlideToLaunchObject = Make("SlideToLaunch", root, false);
         game.AlertYouLoseObject = Make("AlertYouLose", root, false);
         game.FirstGamePlayHelp = Make("FirstGamePlayHelp", root, false);
-        game.MonsterHoldingBall = Make("MonsterHoldingBall", root);
-        game.BallSelection = Make("BallSelection", root);
         game.GameOverSound = new AudioClip();
         FastForwardButton = Make("FastForwardButton", root, false);
         FastForwardButton.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -145,7 +145,6 @@ public class GameScene
         game.FastForwardButton = FastForwardButton;
         game.FastForwardLabel = Add<SpriteRenderer>("FastForwardLabel", root, false).gameObject;
 
-        BuildBallsAndRows(root, game);
         Transform canvas = Make("Canvas", root).transform;
         SimpleUISwitcher switcher = Add<SimpleUISwitcher>("UISwitcher", root);
         switcher.MenuScreens = new Dictionary<string, GameObject>();
@@ -223,8 +222,6 @@ public class GameScene
         GameOverScreen gameOver = over.AddComponent<GameOverScreen>();
         gameOver.CurrentScoreText = Add<Text>("CurrentScoreText", over.transform);
         gameOver.HighScoreText = Add<Text>("HighScoreText", over.transform);
-        game.CurrentScoreTextInGameOver = gameOver.CurrentScoreText;
-        game.HighScoreTextInGameOver = gameOver.HighScoreText;
         GameObject square = new GameObject("SquarePosition", typeof(RectTransform));
         square.transform.parent = over.transform;
         gameOver.TelbeTorSquarePosition = (RectTransform)square.transform;
@@ -233,7 +230,7 @@ public class GameScene
         gameOver.Icons = Make("Icons", over.transform, false);
         gameOver.BuyNoAdsButton = Button("noads", over.transform, shop.BuyNoAds);
         gameOver.NoAdsSpriteDisabled = noAdsDisabled;
-        game.ReplayButton = Button("replay", gameOver.Icons.transform, game.ReloadGamePlay);
+        Button("replay", gameOver.Icons.transform, game.ReloadGamePlay);
         Button("home", gameOver.Icons.transform, () => switcher.ActivateScreen("MainMenu"));
         Button("share", gameOver.Icons.transform, share.Share);
         Button("leaderboard", gameOver.Icons.transform, social.LeaderBoard);
@@ -256,7 +253,7 @@ public class GameScene
         }
     }
 
-    void BuildBallsAndRows(Transform root, GameManager game)
+    void BuildBallsAndRows(Transform root)
     {
         BallsLogicHandler balls = Add<BallsLogicHandler>("BallsLogicHandler", root);
         balls.BallsParent = Make("BallsParent", root);
@@ -280,7 +277,6 @@ public class GameScene
         ball.gameObject.AddComponent<CircleCollider2D>().radius = 0.2f;
         ball.gameObject.AddComponent<SpriteRenderer>();
         ball.maxSpeed = 1000f;
-        balls.BallPrefab = ball.gameObject;
         SimpleObjectPool pool = Add<SimpleObjectPool>("SimpleObjectPool", root);
         pool.PrefabToInstantiate = ball;
         pool.NumberOfItemsToSpawn = 20;

@@ -51,7 +51,7 @@ public class Host
                 help.HelpScroll();
                 Engine.Frame();
                 return null;
-            case "key":
+            case "key" when words.Length > 1 && words[1] == "escape":
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Frame();
                 return null;

@@ -100,6 +100,6 @@ public class LaunchAndMenuTests
         Session session = new Session().Launch();
         session.Run("tap play", "tap pause", "tap pause");
         RectTransform bar = (RectTransform)Object.FindObjectOfType<NotchHandler>().transform;
-        Assert.Equal(new Vector2(0, -100).y, bar.anchoredPosition.y);
+        Assert.Equal(-100f, bar.anchoredPosition.y);
     }
 }
