@@ -155,6 +155,7 @@ public class GameManager : Singleton<GameManager>
         PlayerPrefs.SetInt("DidShowFastForwardMessage", 0);
         Time.timeScale = 1;
         FastForwardIncrements = 1;
+        FastForwardEnabled = false;
         IsDead = false;
         SerializedSingleton<SimpleUISwitcher>.Instance.ActivateScreen("Gameplay");
         AdsManager.Instance.HeyzapAd();
@@ -403,6 +404,7 @@ public class GameManager : Singleton<GameManager>
         DidReachBottom = true;
         Time.timeScale = 1;
         FastForwardIncrements = 1;
+        FastForwardEnabled = false;
         PlayerPrefs.SetInt("DidShowFastForwardMessage", 0);
         FastForwardButton.SetActive(false);
         FastForwardLabel.SetActive(false);
@@ -426,6 +428,7 @@ public class GameManager : Singleton<GameManager>
         {
             Time.timeScale = 1;
             FastForwardIncrements = 1;
+            FastForwardEnabled = false;
             SerializedSingleton<SimpleUISwitcher>.Instance.ActivateScreen("Gameplay");
             PlayerPrefs.SetInt("DidShowFastForwardMessage", 0);
         }

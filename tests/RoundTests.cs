@@ -75,6 +75,8 @@ public class RoundTests
         session.Volley("wait 0");
         Assert.Equal(new[] { "2", "2", "0" }, Texts("Gameplay"));
         Assert.Equal(1f, Time.timeScale);
+        session.Run("drag 540 1000 540 600", "wait 0.5");
+        Assert.All(Enumerable.Range(0, balls.childCount), i => Assert.Equal(1, balls.GetChild(i).GetComponent<Ball>().ExtraStrength));
     }
 
     [Fact]
