@@ -30,7 +30,7 @@ public class Row : MonoBehaviour
     {
         foreach (BaseRowItem item in Items)
         {
-            if (item && item is Obstacle)
+            if (InPlay(item) && item is Obstacle)
             {
                 return true;
             }
@@ -45,9 +45,17 @@ public class Row : MonoBehaviour
     {
         for (int i = 0; i < Items.Length; i++)
         {
-            State.IsObstacleActive[i] = Items[i] ? 1 : 0;
-            State.ValueOfObstacle[i] = Items[i] ? Items[i].GetValueOfItem() : 0;
+            State.IsObstacleActive[i] = InPlay(Items[i]) ? 1 : 0;
+            State.ValueOfObstacle[i] = InPlay(Items[i]) ? Items[i].GetValueOfItem() : 0;
         }
         return State;
+    }
+
+    /// <summary>
+    /// A block at 0 is on its way out while it shrinks, before it calls RowItemDeactivated.
+    /// </summary>
+    private bool InPlay(BaseRowItem item)
+    {
+        return item && !(item is Obstacle && item.GetValueOfItem() <= 0);
     }
 }
