@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using Fyber;
 using GooglePlayGames;
+using Telbetor;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,10 +16,18 @@ using UnityEngine.UI;
 public class Host
 {
     readonly GameScene scene;
+    readonly List<string> crossPromo = new List<string>();
 
+    /// <summary>
+    /// The cross-promo SDK's events are recorded for show, as its editor platform only logs.
+    /// </summary>
     public Host(GameScene scene)
     {
         this.scene = scene;
+        TelbetorPromo.onPromotionResult.AddListener(args => crossPromo.Add(args.PromotionResult.ToString()));
+        TelbetorPromo.onPromotionClosed.AddListener(() => crossPromo.Add("closed"));
+        TelbetorPromo.onSquareReady.AddListener(() => crossPromo.Add("square ready"));
+        TelbetorPromo.onGDPRResult.AddListener(args => crossPromo.Add("GDPR " + (args.HasBeenAccepted ? "accepted" : "refused")));
     }
 
     /// <summary>
@@ -139,6 +149,7 @@ public class Host
         text.AppendLine("time scale " + Time.timeScale + ", fast forward " + (scene.FastForwardButton.activeSelf ? "shown" : "hidden") + ", sound " + (AudioListener.volume == 1 ? "on" : "off") + ", ball colour " + PlayerPrefs.GetInt("selectedColor"));
         text.AppendLine("banner: " + (Banner.Shown ?? "none") + ", last ad: " + (FairBid.LastShown ?? "none"));
         text.AppendLine("urls opened: " + string.Join(" ", Application.openedURLs));
+        text.AppendLine("cross-promo: " + string.Join(", ", crossPromo.TakeLast(6)));
         if (NativeShare2.LastShared != null)
         {
             text.AppendLine("shared: " + NativeShare2.LastShared.FilePath + " \"" + NativeShare2.LastShared.Text + "\"");
