@@ -118,6 +118,10 @@ public class Host
         StringBuilder text = new StringBuilder();
         text.Append("screen: " + switcher.CurrentActiveScreen);
         text.Append(shop.ShopScreen.activeSelf ? " + shop" : "").Append(scene.HelpScreen.activeSelf ? " + help" : "").AppendLine();
+        if (scene.HelpScreen.activeSelf)
+        {
+            text.AppendLine("help page " + (scene.HelpScreen.GetComponent<HelpScreen>().HelpPage1.color.Equals(Color.white) ? 1 : 2) + " white");
+        }
         GameObject screen = switcher.MenuScreens[switcher.CurrentActiveScreen];
         MainMenuScreen menu = screen.GetComponent<MainMenuScreen>();
         GamePlayScreen play = screen.GetComponent<GamePlayScreen>();
@@ -138,7 +142,9 @@ public class Host
         }
         if (shop.ShopScreen.activeSelf)
         {
-            text.AppendLine("shop coins " + shop.ShopScreen.GetComponent<ShopScreen>().CoinText.text);
+            SocialManager social = SocialManager.Instance;
+            IEnumerable<int> shown = Enumerable.Range(0, social.BallInShare.Length).Where(i => social.BallInShare[i].activeSelf);
+            text.AppendLine("shop coins " + shop.ShopScreen.GetComponent<ShopScreen>().CoinText.text + ", share balls: " + string.Join(" ", shown) + ", marked: " + string.Join(" ", shown.Where(i => social.SelectedInShare[i].activeSelf)));
         }
         if (play != null || over != null || screen.GetComponent<PauseScreen>() != null)
         {
@@ -155,7 +161,8 @@ public class Host
             text.AppendLine("shared: " + NativeShare2.LastShared.FilePath + " \"" + NativeShare2.LastShared.Text + "\"");
         }
         PlayGamesPlatform games = PlayGamesPlatform.Instance;
-        text.AppendLine("leaderboard" + (games.ShownLeaderboard != null ? " (on screen)" : "") + ": " + string.Join(", ", games.BestScores.Select(s => s.Key + " " + s.Value)));
+        text.AppendLine((games.localUser.authenticated ? "signed in" : "not signed in") + ", achievements: " + string.Join(", ", games.Achievements.Select(a => a.Key + " " + a.Value))
+            + "; leaderboard" + (games.ShownLeaderboard != null ? " (on screen)" : "") + ": " + string.Join(", ", games.BestScores.Select(s => s.Key + " " + s.Value)));
         return text.ToString();
     }
 
