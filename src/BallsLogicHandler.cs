@@ -340,10 +340,6 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 			FirstBall = ball;
 			Singleton<GameManager>.Instance.CurrentXPositionForMonster = Singleton<GameManager>.Instance.Constrain(ball.transform.position, ball.Collider).x;
 		}
-		else
-		{
-			instantiatedBalls.Remove(ball);
-		}
 		ball.Collider.enabled = false;
 		ball.Rigid.simulated = false;
 		StartCoroutine(MoveTowardsNewXPosition(ball, firstToLand));
@@ -368,6 +364,10 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		});
 		instantiatedBalls.Clear();
 		FirstBall = null;
+		if (CollectedBallTextObject != null)
+		{
+			Destroy(CollectedBallTextObject.gameObject);
+		}
 		powerupObjectList.ForEach(delegate (GameObject powerup)
 		{
 			Destroy(powerup);
@@ -389,6 +389,8 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		ball.transform.position = monsterPos;
 		if (!firstToLand)
 		{
+			// Kept in instantiatedBalls until here, so a reset during the glide still pools it.
+			instantiatedBalls.Remove(ball);
 			Singleton<SimpleObjectPool>.Instance.PutItemBack(ball);
 		}
 	}

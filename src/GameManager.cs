@@ -122,9 +122,9 @@ public class GameManager : Singleton<GameManager>
         StartCoroutine(FakeSplashScreenCoroutine());
 
         AudioManager.Instance.InitializeSound();
-        // CurrentScore is still at its default here, since StartGamePlay has not yet read the
-        // saved score.
-        if (CurrentScore == 1)
+        // CurrentScore is still at its default of 0 here, since StartGamePlay has not yet read the
+        // saved score, so this runs at every start.
+        if (CurrentScore == 0)
         {
             SlideToLaunchObject.SetActive(true);
             PlayerPrefs.SetInt("rewardedVideoAdOnlyOnce", 0);

@@ -35,8 +35,11 @@ public class SimpleUISwitcher : SerializedSingleton<SimpleUISwitcher>
 
     private void OnApplicationQuit()
     {
-        // Throws if CurrentActiveScreen is not a key, e.g. when no screen was ever activated.
-        MenuScreens[CurrentActiveScreen].SetActive(false);
+        // Nothing is hidden when no screen was ever activated.
+        if (CurrentActiveScreen != null && MenuScreens.ContainsKey(CurrentActiveScreen))
+        {
+            MenuScreens[CurrentActiveScreen].SetActive(false);
+        }
     }
 
 }

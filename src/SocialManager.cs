@@ -150,6 +150,7 @@ public class SocialManager : Singleton<SocialManager>
     /// </summary>
     IEnumerator OpenFacebookPage()
     {
+        leftApp = false;
         //Native application FB URL
         Application.OpenURL("fb://page/100000000000000");
         yield return new WaitForSeconds(1f);
@@ -198,6 +199,7 @@ public class SocialManager : Singleton<SocialManager>
 
     IEnumerator OpenTwitterPage()
     {
+        leftApp = false;
         //Native application Twitter
         Application.OpenURL("twitter://user?user_id=1000000000");
         yield return new WaitForSeconds(1f);
@@ -256,6 +258,10 @@ public class SocialManager : Singleton<SocialManager>
             // Read screen contents into the texture
             tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
             tex.Apply();
+            if (tempTexture != null)
+            {
+                Destroy(tempTexture);
+            }
             tempTexture = tex;
             Singleton<RowLogicHandler>.Instance.takeScreenshot = false;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Telbetor;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,11 @@ public class CrossPromoTests
         string log = Logged(demo.OnShowSquare);
         Assert.Matches("(?s)Square fetched.*OnSquareReady.*Square shown", log);
         Assert.Contains("Square Removed", Logged(demo.OnRemoveSquare));
+
+        int heard = Regex.Matches(Logged(TelbetorPromo.FetchSquare), "OnSquareReady").Count;
+        UnityEngine.Object.Destroy(demo.gameObject);
+        Engine.Frame();
+        Assert.Equal(heard - 1, Regex.Matches(Logged(TelbetorPromo.FetchSquare), "OnSquareReady").Count);
     }
 
     [Fact]

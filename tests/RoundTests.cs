@@ -59,6 +59,9 @@ public class RoundTests
         Ball first = BallsLogicHandler.Instance.FirstBall;
         Assert.Equal(new Vector3(GameManager.Instance.CurrentXPositionForMonster, -7.2f, 0), first.transform.position);
         Assert.True(BallsLogicHandler.Instance.CanDragAndRelease);
+        Assert.Equal("+1", BallsLogicHandler.Instance.CollectedBallTextObject.text);
+        session.Run("tap pause", "tap restart");
+        Assert.True(BallsLogicHandler.Instance.CollectedBallTextObject == null);
     }
 
     [Fact]
@@ -97,6 +100,20 @@ public class RoundTests
         Assert.Equal("1", Texts("Gameplay")[0]);
         session.Run("tap pause", "tap home");
         Assert.Equal(("MainMenu", 1f), (session.Screen, Time.timeScale));
+    }
+
+    [Fact]
+    public void RestartWhileBallsGatherLeavesOnlyTheNewRoundsBall()
+    {
+        // The first ball breaks the block and lands apart from the next, which glides over to it.
+        Session session = new Session().PlaySaved(3, 3, (3, 3, 0, 1));
+        session.Run("drag 540 1000 500 600");
+        while (BallsLogicHandler.Instance.ReachedBackToDownAfterRelease < 2)
+        {
+            Engine.Frame();
+        }
+        session.Run("tap pause", "tap restart");
+        Assert.Equal(1, BallsLogicHandler.Instance.BallsParent.transform.childCount);
     }
 
     [Fact]

@@ -22,6 +22,9 @@ public class SocialTests
     public void FollowRewardsOpenTheAppThenTheWebAndSelectTheShareBall()
     {
         Session session = new Session().Launch();
+        // An earlier trip out of the game, such as an ad, does not count as the app taking over.
+        Engine.Pause(true);
+        Engine.Pause(false);
         session.Run("tap facebook");
         Assert.Equal(new[] { "fb://page/100000000000000" }, Application.openedURLs);
         Assert.False(SocialManager.Instance.TelbetorFacebookObject.activeSelf);

@@ -9,10 +9,10 @@ namespace Telbetor
     public abstract class TelbetorCallbackBehaviour : MonoBehaviour
     {
         /// <summary>
-        /// Listeners are attached at construction, before Awake. UnityEvent invokes them whether or
-        /// not the component is enabled.
+        /// Listeners are attached in Awake and removed in OnDestroy. UnityEvent invokes them whether
+        /// or not the component is enabled.
         /// </summary>
-        public TelbetorCallbackBehaviour()
+        protected virtual void Awake()
         {
             TelbetorPromo.onErrorRaised.AddListener(OnSDKErrorRaised);
             TelbetorPromo.onGDPRResult.AddListener(OnGDPRResult);
@@ -21,7 +21,7 @@ namespace Telbetor
             TelbetorPromo.onSquareReady.AddListener(OnSquareReady);
         }
 
-        ~TelbetorCallbackBehaviour()
+        protected virtual void OnDestroy()
         {
             TelbetorPromo.onErrorRaised.RemoveListener(OnSDKErrorRaised);
             TelbetorPromo.onGDPRResult.RemoveListener(OnGDPRResult);
