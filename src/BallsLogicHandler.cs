@@ -87,7 +87,7 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		selectedColor = PlayerPrefs.GetInt("selectedColor");
 		if (!OnlyNumberOfTextUsed)
 		{
-			OnlyNumberOfTextUsed = Object.Instantiate(NumberOfTextPrefab, Vector3.up * 0f, Quaternion.identity);
+			OnlyNumberOfTextUsed = Object.Instantiate(NumberOfTextPrefab, Vector3.zero, Quaternion.identity);
 		}
 		if (!FirstBall)
 		{
@@ -118,7 +118,7 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		{
 			return;
 		}
-		if (!(bool)FirstBall)
+		if (!FirstBall)
 		{
 			return;
 		}
@@ -135,13 +135,11 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 			cachedArrow.SetPathInArrow(diff.magnitude);
 			// Only a downward drag of more than 20 pixels counts as an aim, because the launch
 			// direction is the opposite of the drag.
-			if ((double)diff.y < -20.0)
+			if (diff.y < -20f)
 			{
 				ArrowObject.SetActive(value: true);
-				// 57.29578 converts radians to degrees, so a drag straight down (angle -90) turns
-				// the arrow by -90 degrees.
-				float z = Mathf.Atan2(currentPos.y - beginPos.y, currentPos.x - beginPos.x) * 57.29578f;
-				rotation.z = z;
+				// A drag straight down (angle -90) turns the arrow by -90 degrees.
+				rotation.z = Mathf.Atan2(currentPos.y - beginPos.y, currentPos.x - beginPos.x) * Mathf.Rad2Deg;
 				ArrowObject.transform.eulerAngles = rotation;
 			}
 			else
@@ -303,7 +301,7 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		yield return new WaitForSeconds(0.001f);
 		isCollectedBallCoroutineRunning = true;
 		// The text can be destroyed while the coroutine waits, so it is checked before use.
-		if ((Object)tempText != (Object)null)
+		if (tempText != null)
 		{
 			if (isCollectedBallCoroutineRunning)
 			{
@@ -323,7 +321,7 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 		// These are cleared even when the text is gone, so drag is not left blocked.
 		PickUpballActive = false;
 		isCollectedBallCoroutineRunning = false;
-		if ((Object)tempText != (Object)null)
+		if (tempText != null)
 		{
 			Object.Destroy(tempText.gameObject);
 		}

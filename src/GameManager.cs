@@ -102,8 +102,7 @@ public class GameManager : Singleton<GameManager>
 
         float hStar = 1.7777778f;
         float wStar = 11.5f;
-        int w = Screen.width;
-        float h = (float)Screen.height / (float)w;
+        float h = (float)Screen.height / Screen.width;
         float clampedValue = Mathf.Clamp(h * wStar / hStar, wStar, 100f);
 
         Camera.main.orthographicSize = clampedValue;
@@ -337,8 +336,7 @@ public class GameManager : Singleton<GameManager>
         int elapsedTimeSinceBallFired = 0;
         while (!DidReachBottom)
         {
-            int oldValue = elapsedTimeSinceBallFired;
-            elapsedTimeSinceBallFired = oldValue + 1;
+            elapsedTimeSinceBallFired++;
             FastForwardLabel.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, elapsedTimeSinceBallFired % 2 == 1 ? 1 : 0.4f);
             if (elapsedTimeSinceBallFired > FFShowTime * FastForwardIncrements)
             {

@@ -15,7 +15,7 @@ namespace TelveVio
         {
             get
             {
-                return (float)Screen.height / (float)Screen.width;
+                return (float)Screen.height / Screen.width;
             }
         }
 

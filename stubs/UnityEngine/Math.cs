@@ -170,6 +170,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
