@@ -180,24 +180,24 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 
 	private void InitializeBall(Ball ball)
 	{
-		SpriteRenderer component = ball.GetComponent<SpriteRenderer>();
+		SpriteRenderer spriteRenderer = ball.GetComponent<SpriteRenderer>();
 		// Values under 100 select a tint from BallColors on sprite 12. Values of 101 and up select
 		// sprite selectedColor - 101 with no tint, so 100 itself would give index -1.
 		if (selectedColor < 100)
 		{
-			component.sprite = _ballSprites[12];
+			spriteRenderer.sprite = _ballSprites[12];
 			if (selectedColor < 0 || selectedColor >= BallColors.Length)
 			{
 				selectedColor = 0;
 			}
-			component.color = BallColors[selectedColor];
+			spriteRenderer.color = BallColors[selectedColor];
 		}
 		else
 		{
-			component.sprite = _ballSprites[selectedColor - 101];
-			component.color = Color.white;
+			spriteRenderer.sprite = _ballSprites[selectedColor - 101];
+			spriteRenderer.color = Color.white;
 		}
-		component.enabled = true;
+		spriteRenderer.enabled = true;
 	}
 
 	public Ball InstantiateBallWithStrength(Vector3 startPositionForBallPrefab, Vector2 direction, int ExtraStrength = 1, bool applyForceOnStart = false)
@@ -260,13 +260,13 @@ public class BallsLogicHandler : Singleton<BallsLogicHandler>
 			OnlyNumberOfTextUsed.text = "x" + tempNumberOfBalls;
 			numberOfReleasedBalls++;
 			int ExtraStrength = 1;
-			// With fast forward on, one spawned ball can stand for num balls. For example,
-			// timescale 2 with 3 increments makes each ball worth 6 while at least 6 remain. The
-			// remainder spawns as balls worth 1 each.
-			int num = Singleton<GameManager>.Instance.FastForwardTimeScale * Singleton<GameManager>.Instance.FastForwardIncrements;
-			if (tempNumberOfBalls >= num && Singleton<GameManager>.Instance.FastForwardEnabled)
+			// With fast forward on, one spawned ball can stand for mergedBallWorth balls. For
+			// example, timescale 2 with 3 increments makes each ball worth 6 while at least 6
+			// remain. The remainder spawns as balls worth 1 each.
+			int mergedBallWorth = Singleton<GameManager>.Instance.FastForwardTimeScale * Singleton<GameManager>.Instance.FastForwardIncrements;
+			if (tempNumberOfBalls >= mergedBallWorth && Singleton<GameManager>.Instance.FastForwardEnabled)
 			{
-				ExtraStrength = num;
+				ExtraStrength = mergedBallWorth;
 			}
 			InstantiateBallWithStrength(startPositionForBallPrefab, direction, ExtraStrength, applyForceOnStart: true);
 			// Subtracting the ball's worth keeps the sum of ExtraStrength equal to the launched

@@ -10,7 +10,7 @@ public class Obstacle : BaseRowItem
     public int HitsLeft;
 
 
-    private int randColorNum;
+    private int colorBandIndex;
 
     public ParticleSystem particle;
 
@@ -38,42 +38,42 @@ public class Obstacle : BaseRowItem
     {
             if (HitsLeft <= 5)
             {
-                randColorNum = 4;
+                colorBandIndex = 4;
             }
             else if (HitsLeft >= 6 && HitsLeft <= 12)
             {
-                randColorNum = 3;
+                colorBandIndex = 3;
                 Nextcolor = 4;
                 divisions = 15;
             }
             else if (HitsLeft >= 13 && HitsLeft <= 30)
             {
-                randColorNum = 0;
+                colorBandIndex = 0;
                 Nextcolor = 3;
                 divisions = 25;
             }
             else if (HitsLeft >= 31 && HitsLeft <= 49)
             {
-                randColorNum = 1;
+                colorBandIndex = 1;
                 Nextcolor = 0;
                 divisions = 45;
 
             }
             else if (HitsLeft >= 50 && HitsLeft <= 70)
             {
-                randColorNum = 2;
+                colorBandIndex = 2;
                 Nextcolor = 1;
                 divisions = 65;
 
             }
             else if (HitsLeft >= 71)
             {
-                randColorNum = 5;
+                colorBandIndex = 5;
                 Nextcolor = 2;
                 divisions = 80;
             }
-            ObstacleSprite.color = StartColors[randColorNum];
-            NumberText.color = NumberTextColors[randColorNum];
+            ObstacleSprite.color = StartColors[colorBandIndex];
+            NumberText.color = NumberTextColors[colorBandIndex];
     }
 
     /// <summary>

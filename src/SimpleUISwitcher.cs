@@ -21,15 +21,15 @@ public class SimpleUISwitcher : SerializedSingleton<SimpleUISwitcher>
         CurrentActiveScreen = Screen;
 
         // Exactly one screen stays active; every other registered screen is hidden.
-        foreach (KeyValuePair<string, GameObject> bruh in MenuScreens)
+        foreach (KeyValuePair<string, GameObject> menuScreen in MenuScreens)
         {
-            if (bruh.Key == Screen)
+            if (menuScreen.Key == Screen)
             {
-                bruh.Value.SetActive(true);
+                menuScreen.Value.SetActive(true);
                 continue;
             }
 
-            bruh.Value.SetActive(false);
+            menuScreen.Value.SetActive(false);
         }
     }
 

@@ -11,7 +11,7 @@ namespace TelveVio
         Vector2 ap;
         Vector2 sd;
 
-        private float x
+        private float aspectRatio
         {
             get
             {
