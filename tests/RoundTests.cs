@@ -108,7 +108,7 @@ public class RoundTests
         // The first ball breaks the block and lands apart from the next, which glides over to it.
         Session session = new Session().PlaySaved(3, 3, (3, 3, 0, 1));
         session.Run("drag 540 1000 500 600");
-        while (BallsLogicHandler.Instance.ReachedBackToDownAfterRelease < 2)
+        for (int frame = 0; frame < 1000 && BallsLogicHandler.Instance.ReachedBackToDownAfterRelease < 2; frame++)
         {
             Engine.Frame();
         }
